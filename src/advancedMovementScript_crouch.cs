@@ -1,0 +1,139 @@
+using UnityEngine;
+
+/// <summary>
+/// Toggles crouch by animating the capsule height, and refuses to stand while the check sphere
+/// overlaps non-player geometry.
+/// </summary>
+public class advancedMovementScript_crouch : MonoBehaviour
+{
+    [Header("sphere")]
+    [SerializeField] private float sphereRadius;
+    [SerializeField] private Vector3 sphereOffset;
+
+    [Header("parameters")]
+    [SerializeField] private float lerpRate;
+
+    [SerializeField] private float slideBoost;
+
+    [SerializeField] private float minVel;
+    [Header("crouch parameters")]
+    [SerializeField] private float scale_crouch;
+
+    [Range(0, 1)]
+    [SerializeField] private float moveSpeed_sliding;
+
+    [Range(0, 1)]
+    [SerializeField] private float slideControl;
+
+    [SerializeField] private float drag_sliding;
+
+    ////////////////////////////////////////////////////////////
+
+    private float scale_default;
+
+    [Header("transforms")]
+    [SerializeField] private Transform camHolder;
+
+    private KeyCode crouch;
+
+    private Rigidbody rb;
+
+    private LayerMask notPlayer_mask;
+
+    private bool isCrouching;
+
+    private Transform orientation;
+
+    private CapsuleCollider col;
+
+    private playerMoveMasterScript PMMS;
+
+    private float elsapsedTime;
+
+    private void Awake()
+    {
+        PMMS = GetComponent<playerMoveMasterScript>();
+        col = GetComponent<CapsuleCollider>();
+        // The capsule height at start is taken as the standing height.
+        scale_default = col.height;
+        masterScript ms = GetComponent<masterScript>();
+        crouch = ms.getKeyCode_crouch();
+        rb = GetComponent<Rigidbody>();
+        notPlayer_mask = ms.getLayerMask_notPlayer();
+        orientation = ms.getTransform_orientation();
+    }
+    private void Update()
+    {
+        if(Input.GetKeyDown(crouch) && PMMS.get_isGrounded())
+        {
+            toggleCrouch();
+        }
+        // Leaving the ground while crouched tries to stand, which succeeds only if canStand allows
+        // it.
+        if(isCrouching && !PMMS.get_isGrounded())
+        {
+            toggleCrouch();
+        }
+    }
+    private void toggleCrouch()
+    {
+        if(isCrouching)
+        {
+            if(canStand())
+            {
+                isCrouching = false;
+                // Stops any running height animation so two never write col.height at once.
+                StopAllCoroutines();
+                StartCoroutine(setCrouch(col.height, scale_default));
+            }
+        }
+        else
+        {
+            isCrouching = true;
+            StopAllCoroutines();
+            StartCoroutine(setCrouch(col.height, scale_crouch));
+        }
+    }
+
+    /// <summary>
+    /// Re-starts itself each frame until elsapsedTime passes 1; with lerpRate 4 that takes about a
+    /// quarter second.
+    /// </summary>
+    private System.Collections.IEnumerator setCrouch(float scale_start, float scale_end)
+    {
+        yield return new WaitForSeconds(0);
+        elsapsedTime += Time.deltaTime * lerpRate;
+        col.height = Mathf.SmoothStep(scale_start, scale_end, elsapsedTime);
+        // A small downward push each step, applied while the capsule is being resized.
+        rb.AddForce(new Vector3(0, -5, 0));
+        if (elsapsedTime > 1)
+        {
+            col.height = scale_end;
+            // Reset here, so the next transition starts from 0; a transition stopped midway leaves
+            // it partly advanced.
+            elsapsedTime = 0;
+        }
+        else
+        {
+            StartCoroutine(setCrouch(scale_start, scale_end));
+        }
+    }
+    private void OnDrawGizmos()
+    {
+        if (isCrouching)
+        {
+            Gizmos.DrawSphere(transform.position + sphereOffset, sphereRadius);
+        }
+    }
+    /// <summary>
+    /// True when no non-player collider overlaps the sphere at the offset above the body.
+    /// </summary>
+    public bool canStand()
+    {
+        return !Physics.CheckSphere(transform.position + sphereOffset, sphereRadius, notPlayer_mask);
+    }
+    public bool getIsCrouching() { return isCrouching; }
+    public float getSpeed_sliding() { return moveSpeed_sliding; }
+    public float getControl_slide() { return slideControl; }
+    public float getDrag_sliding() { return drag_sliding; }
+}
