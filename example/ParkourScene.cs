@@ -12,12 +12,11 @@ public class ParkourScene
 {
     public const int PlayerLayer = 8, StickWallsLayer = 9;
 
-    public readonly GameObject player, orientation, holder, tilt, cam, hud, terrain, staticTerrain;
+    public readonly GameObject player, orientation, arrow, holder, tilt, cam, hud, body, terrain, staticTerrain;
     public readonly Rigidbody rb;
     public readonly CapsuleCollider capsule;
     public readonly playerMoveMasterScript PMMS;
     public readonly meshGenerator_static staticMesh;
-    readonly GameObject arrow, body;
     readonly fpsScript fps;
     readonly noClipScript noClip;
 
@@ -50,7 +49,7 @@ public class ParkourScene
             ("crouch", KeyCode.LeftControl), ("orientation", yaw), ("notPlayer_mask", (LayerMask)~(1 << PlayerLayer)));
         PMMS = Add<playerMoveMasterScript>(player, ("MS", MS), ("rb", rb), ("moveSpeed_default", 60f),
             ("moveSpeed_crouching", 0.5f), ("control_crouching", 0.5f));
-        rigidbodyMoveScript RBMS = Add<rigidbodyMoveScript>(player, ("airControl", 0.2f), ("gravityMultiplier", 1.02f),
+        rigidbodyMoveScript RBMS = Add<rigidbodyMoveScript>(player, ("airControl", 0.2f), ("gravityMultiplier", 1.04f),
             ("drag_grounded", 6f), ("drag_air", 1f), ("orientation", yaw));
         rigidbodyJumpScript RBJS = Add<rigidbodyJumpScript>(player, ("jumpForce", 7f), ("numOfJumps", 2));
         var crouch = Add<advancedMovementScript_crouch>(player, ("sphereRadius", 0.4f), ("sphereOffset", new Vector3(0, 0.75f, 0)),
@@ -58,14 +57,14 @@ public class ParkourScene
         var dash = Add<advancedMovementScript_dash>(player, ("dashForce", 20f), ("dashTime", 0.25f), ("cooldown", 1f));
         var dodge = Add<advancedMovementScript_dodge>(player, ("cooldown", 1f), ("dodgeForce", 10f));
         var climb = Add<advancedMovementScript_climb>(player, ("vaultForce", 1000f), ("resolution", 3), ("raycastDist", 1f),
-            ("climbTime", 0.6f), ("range_lower", -0.5f), ("range_upper", 1.5f));
+            ("climbTime", 0.5f), ("range_lower", -0.5f), ("range_upper", 1.5f));
         var look = Add<playerLookScript>(cam, ("mouseSensitivity", 1f), ("clampAngle", 80f), ("lerpRate_Look", 20f),
             ("orientation", yaw), ("arrow", arrow.transform));
-        var tiltControl = Add<cameraControllerScript>(holder, ("lerpRate", 2f), ("offset_pos", new Vector3(0.4f, 0.2f, 0)),
+        var tiltControl = Add<cameraControllerScript>(holder, ("lerpRate", 2.2f), ("offset_pos", new Vector3(0.4f, 0.2f, 0)),
             ("offset_rot", 15f), ("PMMS", PMMS), ("holder", tilt.transform), ("cam", cam.transform));
         var wallRun = Add<advancedMovementScript_wallRun_mkII>(player, ("raycastDist_offWall", 2f), ("raycastDist_onWall", 2.5f),
-            ("gravityScale_onWall", 0.3f), ("stickWalls", (LayerMask)(1 << StickWallsLayer)), ("cooldown_wallRunTimer", 1f),
-            ("canWallRunTime", 1f), ("boost_constant", 1f), ("boost_onWall", new Vector2(4, 3)),
+            ("gravityScale_onWall", 0.5f), ("stickWalls", (LayerMask)(1 << StickWallsLayer)), ("cooldown_wallRunTimer", 2f),
+            ("canWallRunTime", 1f), ("boost_constant", 1f), ("boost_onWall", new Vector2(4, 1)),
             ("boost_offWall", new Vector3(10, 4, 8)), ("PLS", look), ("CCS", tiltControl));
         var slide = Add<advancedMovementScript_slide>(player);
         noClip = Add<noClipScript>(player, ("RBMS", RBMS), ("RBJS", RBJS), ("AMS_Da", dash), ("AMS_WR", wallRun),

@@ -74,6 +74,7 @@ public class advancedMovementScript_crouch : MonoBehaviour
         {
             toggleCrouch();
         }
+        PMMS.set_isCrouching(isCrouching); //share crouch state with the move script
     }
     private void toggleCrouch()
     {

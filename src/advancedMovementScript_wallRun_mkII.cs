@@ -52,6 +52,7 @@ public class advancedMovementScript_wallRun_mkII : MonoBehaviour
     private bool onWall; //determines whether on wall or in the air of the ground
 
     private Vector3 defaultGravity;
+    private Coroutine gravityTimer;
 
     private void Awake() {
         masterScript MS = GetComponent<masterScript>();
@@ -151,16 +152,17 @@ public class advancedMovementScript_wallRun_mkII : MonoBehaviour
 
             rb.AddForce((orientation.transform.up * boost_onWall.y) + (orientation.transform.forward * boost_onWall.x), ForceMode.Impulse); //boost
 
-            // StopCoroutine with a fresh enumerator does not stop a running timer, so a second
-            // contact can multiply gravity by the scale again.
-            StopCoroutine(gravity_timer());
-            StartCoroutine(gravity_timer());
+            // Stops the running timer, so an earlier wall's timer cannot restore gravity during this
+            // run.
+            if (gravityTimer != null) StopCoroutine(gravityTimer);
+            gravityTimer = StartCoroutine(gravity_timer());
 
             // Sticking to one side re-enables the other, allowing wall-to-wall chains even during
             // that side's cooldown.
             if (direction == "left") canWallRun_right = true; else canWallRun_left = true; //opposite wall controller
 
             PMMS.set_canClimb(false);
+            GetComponent<advancedMovementScript_climb>().setCanClimb(false); //climb keeps its own state
 
             firstFrame = false;
         }
@@ -188,9 +190,8 @@ public class advancedMovementScript_wallRun_mkII : MonoBehaviour
             rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
         }
 
-        // transform.forward is used here while other boosts use orientation; z pushes away along
-        // the wall normal.
-        rb.AddForce((transform.forward * boost_offWall.x) + (orientation.transform.up * boost_offWall.y) + (normal * boost_offWall.z), ForceMode.Impulse); //add boost
+        // x pushes along the view, like the other boosts; z pushes away along the wall normal.
+        rb.AddForce((orientation.transform.forward * boost_offWall.x) + (orientation.transform.up * boost_offWall.y) + (normal * boost_offWall.z), ForceMode.Impulse); //add boost
     }
 
     //timer determines whether you can wallrun on a side w/ limit of canWallRunTime

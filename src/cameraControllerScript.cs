@@ -65,14 +65,13 @@ public class cameraControllerScript : MonoBehaviour
         if (curr_offset > 0)
         {
             holder.transform.localRotation = Quaternion.Euler(0, 0, Mathf.SmoothStep(0, -offset_rot, curr_offset));
-            // Z is set to 0 rather than the default z.
-            cam.transform.localPosition = new Vector3(Mathf.SmoothStep(default_pos.x, offset_pos.x, curr_offset), Mathf.SmoothStep(default_pos.y, offset_pos.y, curr_offset), 0);
+            cam.transform.localPosition = new Vector3(Mathf.SmoothStep(default_pos.x, offset_pos.x, curr_offset), Mathf.SmoothStep(default_pos.y, offset_pos.y, curr_offset), default_pos.z);
         }
         else if (curr_offset < 0)
         {
             holder.transform.localRotation = Quaternion.Euler(0, 0, Mathf.SmoothStep(0, offset_rot, -curr_offset));
             // The mirrored side negates the x offset and the roll, while y stays the same.
-            cam.transform.localPosition = new Vector3(Mathf.SmoothStep(default_pos.x, -offset_pos.x, -curr_offset), Mathf.SmoothStep(default_pos.y, offset_pos.y, -curr_offset), 0);
+            cam.transform.localPosition = new Vector3(Mathf.SmoothStep(default_pos.x, -offset_pos.x, -curr_offset), Mathf.SmoothStep(default_pos.y, offset_pos.y, -curr_offset), default_pos.z);
         }
         else
         {
