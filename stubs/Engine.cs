@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float FrameTime = 1f / 60, FixedTime = 0.02f;
+        const float FrameTime = 1f / 60, FixedTime = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static double time, fixedDue;

@@ -77,7 +77,6 @@ namespace UnityEngine
         // System.Numerics turns roll (z), then pitch (x), then yaw (y), as Unity's Euler does.
         public static Quaternion Euler(float x, float y, float z) =>
             new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
         public static Quaternion Inverse(Quaternion a) => new Quaternion(N.Quaternion.Inverse(a.q));
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => new Quaternion(N.Quaternion.Lerp(a.q, b.q, Mathf.Clamp01(t)));
         public static Quaternion LookRotation(Vector3 forward)

@@ -12,7 +12,6 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotation = 112,
         FreezeAll = 126,
@@ -27,7 +26,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 normal;
         public float distance;
     }
 
@@ -81,7 +80,6 @@ namespace UnityEngine
             float sign = -Math.Sign(d[axis]);
             hit.normal = transform.rotation * new Vector3(axis == 0 ? sign : 0, axis == 1 ? sign : 0, axis == 2 ? sign : 0);
             hit.distance = near;
-            hit.point = origin + direction.normalized * near;
             return true;
         }
     }
