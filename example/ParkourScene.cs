@@ -121,7 +121,7 @@ public class ParkourScene
     }
 
     static FieldInfo Field(Type type, string name) => type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-    static object Get(object o, string name) => Field(o.GetType(), name).GetValue(o);
+    public static object Get(object o, string name) => Field(o.GetType(), name).GetValue(o);
 
     // One input line: frames, keys held (KeyCode names), optionally mouse=DX,DY each frame.
     public string Run(string line)

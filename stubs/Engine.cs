@@ -91,8 +91,8 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
-        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
+        public float r, g, b;
+        public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
         public static Color blue => new Color(0, 0, 1);

@@ -1,7 +1,6 @@
 // One short test a job of ../shared/JOBS.md, each through the example's scene and frame loop,
 // played by input as a player gives it, then the rules the jobs rest on. The stand-in's state is
 // global: no parallel tests.
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -16,9 +15,8 @@ public class JobTests
     bool grounded => scene.PMMS.get_isGrounded();
     string Run(string line) => scene.Run(line);
 
-    bool CanWallRun(string side) => (bool)typeof(advancedMovementScript_wallRun_mkII)
-        .GetField("canWallRun_" + side, BindingFlags.Instance | BindingFlags.NonPublic)
-        .GetValue(scene.player.GetComponent<advancedMovementScript_wallRun_mkII>());
+    bool CanWallRun(string side) =>
+        (bool)ParkourScene.Get(scene.player.GetComponent<advancedMovementScript_wallRun_mkII>(), "canWallRun_" + side);
 
     [Fact]
     public void Start_locks_and_hides_the_cursor()
