@@ -49,7 +49,7 @@ public class ParkourScene
             ("crouch", KeyCode.LeftControl), ("orientation", yaw), ("notPlayer_mask", (LayerMask)~(1 << PlayerLayer)));
         PMMS = Add<playerMoveMasterScript>(player, ("MS", MS), ("rb", rb), ("moveSpeed_default", 60f),
             ("moveSpeed_crouching", 0.5f), ("control_crouching", 0.5f));
-        rigidbodyMoveScript RBMS = Add<rigidbodyMoveScript>(player, ("airControl", 0.2f), ("gravityMultiplier", 1.04f),
+        rigidbodyMoveScript RBMS = Add<rigidbodyMoveScript>(player, ("airControl", 0.2f), ("gravityMultiplier", 2f),
             ("drag_grounded", 6f), ("drag_air", 1f), ("orientation", yaw));
         rigidbodyJumpScript RBJS = Add<rigidbodyJumpScript>(player, ("jumpForce", 7f), ("numOfJumps", 2));
         var crouch = Add<advancedMovementScript_crouch>(player, ("sphereRadius", 0.4f), ("sphereOffset", new Vector3(0, 0.75f, 0)),
@@ -73,7 +73,7 @@ public class ParkourScene
             ("up", KeyCode.E), ("down", KeyCode.Q), ("speedUp", KeyCode.LeftShift),
             ("moveSpeed_standard", 10f), ("moveSpeed_fast", 30f));
         Add<cameraPosScript>(holder, ("camPos", anchor.transform), ("orientation", yaw));
-        Add<fovControllerScript>(cam, ("rb", rb), ("fov_Coeff", 1f), ("fov_max_coeff", 1f), ("max_count", 80));
+        Add<fovControllerScript>(cam, ("rb", rb), ("fov_Coeff", 8f), ("fov_max_coeff", 0.5f), ("max_count", 80));
         Add<arrowScript>(arrow, ("rb", rb));
 
         hud = new GameObject("hud");
@@ -84,7 +84,7 @@ public class ParkourScene
         Add<bodyInterpolateScript>(body, ("lerpPos", player.transform));
 
         terrain = new GameObject("terrain");
-        Add<meshGenerator>(terrain, ("width", 20), ("resolution", 0.1f), ("scale", 2f), ("moveRate", new Vector2(0.1f, 0.1f)),
+        Add<meshGenerator>(terrain, ("width", 21), ("resolution", 0.1f), ("scale", 2f), ("moveRate", new Vector2(0.1f, 0.1f)),
             ("player", player.transform), ("orientation", yaw), ("yValue", -3f), ("coeff", 10f), ("offset", 10f));
         Add<perlinTestScript>(terrain);
 

@@ -85,6 +85,7 @@ public class advancedMovementScript_crouch : MonoBehaviour
                 isCrouching = false;
                 // Stops any running height animation so two never write col.height at once.
                 StopAllCoroutines();
+                elsapsedTime = 0;
                 StartCoroutine(setCrouch(col.height, scale_default));
             }
         }
@@ -92,6 +93,7 @@ public class advancedMovementScript_crouch : MonoBehaviour
         {
             isCrouching = true;
             StopAllCoroutines();
+            elsapsedTime = 0;
             StartCoroutine(setCrouch(col.height, scale_crouch));
         }
     }
@@ -110,8 +112,7 @@ public class advancedMovementScript_crouch : MonoBehaviour
         if (elsapsedTime > 1)
         {
             col.height = scale_end;
-            // Reset here, so the next transition starts from 0; a transition stopped midway leaves
-            // it partly advanced.
+            // Reset here and when a transition is replaced midway, so each one starts from 0.
             elsapsedTime = 0;
         }
         else

@@ -78,6 +78,7 @@ public class advancedMovementScript_wallRun_mkII : MonoBehaviour
         // and restores both sides, jumping and gravity.
         if (PMMS.get_isGrounded()) { //isGrounded stop coroutine & set wallrun capability to true
             StopAllCoroutines();
+            onWall = false;
             PMMS.set_is_wallRunningLeft(false);
             PMMS.set_is_wallRunningRight(false);
             canWallRun_left = true;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps a rolling window of recent speed samples and derives the camera field of view from their
-/// sum.
+/// average.
 /// </summary>
 public class fovControllerScript : MonoBehaviour
 {
@@ -23,7 +23,7 @@ public class fovControllerScript : MonoBehaviour
 
     private void Awake()
     {
-        // Clamped to at least 1 so the trimming loop below has a non-negative bound.
+        // Clamped to at least 1 so the window always holds the newest sample to average.
         if (max_count < 1)
         {
             max_count = 1;
@@ -34,9 +34,8 @@ public class fovControllerScript : MonoBehaviour
     {
         magnitude.Add(rb.velocity.magnitude);
         Debug.Log(magnitude.Count);
-        // Trims to max_count - 1 samples, so at most max_count - 1 speeds are summed; with
-        // max_count 1 the list is emptied and mag stays 0.
-        while(magnitude.Count > max_count - 1)
+        // Trims to the newest max_count samples.
+        while(magnitude.Count > max_count)
         {
             magnitude.RemoveAt(0);
         }
@@ -45,11 +44,9 @@ public class fovControllerScript : MonoBehaviour
         {
             mag += i;
         }
-        // The sum is divided by 10 whatever the window size, so it is an average only when 10
-        // samples are kept.
-        mag /= 10;
-        // The upper bound is SmoothStep at 0.1 between default_fov and default_fov * (1 +
-        // fov_max_coeff); with default_fov 60 and fov_max_coeff 0.5 it is about 61.7.
-        Camera.main.fieldOfView = Mathf.Clamp(mag, default_fov, Mathf.SmoothStep(default_fov, default_fov * fov_max_coeff + default_fov, 0.1f));
+        mag /= magnitude.Count;
+        // The average speed times fov_Coeff, kept between default_fov and default_fov * (1 +
+        // fov_max_coeff); with default_fov 60 and fov_max_coeff 0.5 the widest is 90.
+        Camera.main.fieldOfView = Mathf.Clamp(mag * fov_Coeff, default_fov, default_fov * fov_max_coeff + default_fov);
     }
 }

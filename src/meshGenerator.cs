@@ -33,8 +33,8 @@ public class meshGenerator : MonoBehaviour
     private float elapsedTime;
     private void Update()
     {
-        // A new Mesh is created every frame rather than reused.
-        mesh = new Mesh();
+        // One Mesh is created and then rebuilt in place every frame.
+        if (mesh == null) mesh = new Mesh();
         GetComponent<MeshFilter>().mesh = mesh;
         
         elapsedTime += Time.deltaTime;
@@ -54,9 +54,8 @@ public class meshGenerator : MonoBehaviour
         int index = 0;
         for (int y = 0; y <= width; y++)
         {
-            // Integer halving makes x span width + 1 columns only when width is even; odd widths
-            // give one column fewer.
-            for (int x = -width / 2; x <= width / 2; x++)
+            // x spans width + 1 columns; an odd width puts the extra column on the +x side.
+            for (int x = -width / 2; x <= width - width / 2; x++)
             {
                 // World position divided by coeff moves the noise sample as the mesh follows the
                 // player.

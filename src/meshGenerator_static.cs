@@ -38,7 +38,7 @@ public class meshGenerator_static : MonoBehaviour
         ref_TR.transform.position = TR;
 
         // Both axes are one more than the marker spacing; markers 4 apart in x give 5.
-        width = new Vector2Int((int)Mathf.Abs(1 + TR.x - BL.x), 1 + (int)Mathf.Abs(TR.z - BL.z));
+        width = new Vector2Int(1 + (int)Mathf.Abs(TR.x - BL.x), 1 + (int)Mathf.Abs(TR.z - BL.z));
 
         mesh = new Mesh();
         GetComponent<MeshFilter>().mesh = mesh;

@@ -72,7 +72,7 @@ public class rigidbodyMoveScript : MonoBehaviour
             rb.drag = drag_grounded;
         } 
         //crouching
-        else if (PMMS.get_isCrouching()) {
+        else if (isGrounded && PMMS.get_isCrouching()) {
             moveSpeed *= PMMS.get_speedCrouching();
             // 7 is a fixed horizontal speed threshold; below it crouching uses ground drag and
             // full acceleration.
@@ -91,9 +91,9 @@ public class rigidbodyMoveScript : MonoBehaviour
             acceleration *= airControl; //acceleration mult by controls in air
         }
 
-        // Only a falling body is scaled each step, so with gravityMultiplier 1.1 downward speed
-        // grows 10% per physics step on top of gravity.
-        if (rb.velocity.y < 0) rb.velocity = new Vector3(rb.velocity.x, rb.velocity.y * gravityMultiplier, rb.velocity.z);
+        // Only a falling body gets the extra gravity, so with gravityMultiplier 2 it falls with twice
+        // gravity.
+        if (rb.velocity.y < 0) rb.AddForce(Physics.gravity * (gravityMultiplier - 1), ForceMode.Acceleration);
 
         rb.AddForce(acceleration * moveSpeed, ForceMode.Force); //apply force
 

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse }
+    public enum ForceMode { Force, Impulse, Acceleration }
 
     [Flags]
     public enum RigidbodyConstraints

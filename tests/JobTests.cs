@@ -53,13 +53,17 @@ public class JobTests
     [Fact]
     public void Walk_in_the_air_pushes_less_and_a_fall_speeds_up()
     {
+        Run("1 LeftControl");
+        Run("30");
         Run("1 N");
         Run("60 E");
         Run("1 N");
-        Run("30 W");
+        Run("1 W");
+        Assert.Equal(60 * 0.2f * 0.02f, vel.z, 1); // still crouched in the air: one step of the air push (airControl 0.2)
+        Run("29 W");
         Assert.False(grounded);
         Assert.InRange(vel.z, 1, 6); // 30 frames on the ground reach about 8
-        Assert.True(vel.y < -9.81f * 0.5f, "faster than gravity alone");
+        Assert.InRange(vel.y, -9.81f, -9.81f * 0.5f); // faster than gravity alone, at most gravityMultiplier 2 times it
     }
 
     [Fact]
@@ -269,7 +273,7 @@ public class JobTests
     public void Fov_follows_the_recent_speeds()
     {
         Run("120 W");
-        Assert.True(Camera.main.fieldOfView > 61);
+        Assert.InRange(Camera.main.fieldOfView, 8 * vel.magnitude - 1, 8 * vel.magnitude); // fov_Coeff 8 times the average speed
         Run("120");
         Assert.Equal(60, Camera.main.fieldOfView);
     }
@@ -295,10 +299,13 @@ public class JobTests
     public void Terrain_is_rebuilt_around_the_player()
     {
         Run("1");
-        float h = scene.terrain.GetComponent<MeshFilter>().mesh.vertices[0].y;
+        Mesh mesh = scene.terrain.GetComponent<MeshFilter>().mesh;
+        float h = mesh.vertices[0].y;
+        Assert.Equal(0, mesh.vertices[21].z); // the odd width 21 still gives rows of 22 vertices
         Run("60 W");
         Assert.Equal(new Vector3(pos.x, -3, pos.z - 10), scene.terrain.transform.position);
-        Assert.NotEqual(h, scene.terrain.GetComponent<MeshFilter>().mesh.vertices[0].y);
+        Assert.Same(mesh, scene.terrain.GetComponent<MeshFilter>().mesh); // rebuilt in place
+        Assert.NotEqual(h, mesh.vertices[0].y);
     }
 
     [Fact]
@@ -316,10 +323,12 @@ public class JobTests
     [Fact]
     public void Moving_terrain_builds_no_mesh_for_a_zero_size()
     {
-        scene.staticTerrain.transform.GetChild(1).localPosition = new Vector3(-1, 0, 10);
+        Run("1");
+        Mesh mesh = scene.staticTerrain.GetComponent<MeshFilter>().mesh;
+        float h = mesh.vertices[0].y;
+        scene.staticMesh.width = new Vector2Int(0, 11); // as the inspector sets it during play
         Run("30");
-        Assert.Equal(0, scene.staticMesh.width.x);
-        Assert.Empty(scene.staticTerrain.GetComponent<MeshFilter>().mesh.vertices);
+        Assert.Equal(h, mesh.vertices[0].y);
     }
 
     [Fact]
