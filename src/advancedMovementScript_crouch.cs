@@ -48,7 +48,7 @@ public class advancedMovementScript_crouch : MonoBehaviour
 
     private playerMoveMasterScript PMMS;
 
-    private float elsapsedTime;
+    private float elapsedTime;
 
     private void Awake()
     {
@@ -85,7 +85,7 @@ public class advancedMovementScript_crouch : MonoBehaviour
                 isCrouching = false;
                 // Stops any running height animation so two never write col.height at once.
                 StopAllCoroutines();
-                elsapsedTime = 0;
+                elapsedTime = 0;
                 StartCoroutine(setCrouch(col.height, scale_default));
             }
         }
@@ -93,27 +93,27 @@ public class advancedMovementScript_crouch : MonoBehaviour
         {
             isCrouching = true;
             StopAllCoroutines();
-            elsapsedTime = 0;
+            elapsedTime = 0;
             StartCoroutine(setCrouch(col.height, scale_crouch));
         }
     }
 
     /// <summary>
-    /// Re-starts itself each frame until elsapsedTime passes 1; with lerpRate 4 that takes about a
+    /// Re-starts itself each frame until elapsedTime passes 1; with lerpRate 4 that takes about a
     /// quarter second.
     /// </summary>
     private System.Collections.IEnumerator setCrouch(float scale_start, float scale_end)
     {
         yield return new WaitForSeconds(0);
-        elsapsedTime += Time.deltaTime * lerpRate;
-        col.height = Mathf.SmoothStep(scale_start, scale_end, elsapsedTime);
+        elapsedTime += Time.deltaTime * lerpRate;
+        col.height = Mathf.SmoothStep(scale_start, scale_end, elapsedTime);
         // A small downward push each step, applied while the capsule is being resized.
         rb.AddForce(new Vector3(0, -5, 0));
-        if (elsapsedTime > 1)
+        if (elapsedTime > 1)
         {
             col.height = scale_end;
             // Reset here and when a transition is replaced midway, so each one starts from 0.
-            elsapsedTime = 0;
+            elapsedTime = 0;
         }
         else
         {
