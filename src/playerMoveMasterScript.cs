@@ -96,7 +96,7 @@ public class playerMoveMasterScript : MonoBehaviour
     public void set_is_wallRunningRight(bool _bool) {
         is_wallRunningRight = _bool;
     }
-    public bool get_canCLimb() {
+    public bool get_canClimb() {
         return canClimb;
     }
     public void set_canClimb(bool _bool) {
