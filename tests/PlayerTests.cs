@@ -1,5 +1,5 @@
-// One short test a job of ../shared/JOBS.md, each through the example's scene and frame loop,
-// played by input as a player gives it, then the rules the jobs rest on. The stand-in's state is
+// One short test for each thing the player can do, through the example's scene and frame loop,
+// played by input as a player gives it, then the rules those rest on. The stand-in's state is
 // global: no parallel tests.
 using TMPro;
 using UnityEngine;
@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class PlayerTests
 {
     readonly ParkourScene scene = new ParkourScene();
     Vector3 pos => scene.player.transform.position;
